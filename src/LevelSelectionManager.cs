@@ -158,7 +158,7 @@ public class LevelSelectionManager : MonoBehaviour {
 
 	public void back_button()
 	{
-		SceneManager.LoadScene ("Main_menu");
+		SceneManager.LoadScene ("Menu");
 
 	}
 

@@ -237,6 +237,13 @@ public class GameTests
 	}
 
 	[Fact]
+	public void EpisodeBackReturnsToMenu ()
+	{
+		Open<LevelSelectionManager> ("EpisodeSelection").back_button ();
+		Assert.Equal ("Menu", Scene);
+	}
+
+	[Fact]
 	public void RideStartsWithTheSavedVehicleAtASpawnPointAndAPickupStop ()
 	{
 		PlayerPrefs.SetInt ("Auto", 1);
