@@ -44,7 +44,9 @@ public class GameOver : MonoBehaviour {
 
 
 		_Total_Earning.text = PlayerPrefs.GetInt ("TotalEarning").ToString();
-		Earning.text = PlayerPrefs.GetInt ("Earning").ToString();
+		if (PlayerPrefs.GetString ("GameOver") != "Crashed") {
+			Earning.text = PlayerPrefs.GetInt ("Earning").ToString();
+		}
 		if ((PlayerPrefs.GetInt ("unityAd") % 3) == 0) {
 			PlayerPrefs.SetInt ("unityAd", PlayerPrefs.GetInt ("unityAd")+1);
 		} else {
