@@ -62,8 +62,8 @@ public class MySelectionScript : MonoBehaviour {
 	/// </summary>
 	public void Buy_Or_NotBough()
 	{
-		AutoPrice.text = PlayerPrefs.GetInt ("Cost" + Container.transform.GetChild (index).name.ToString ()).ToString ();
-		if (PlayerPrefs.GetInt (Container.transform.GetChild (index).name.ToString () + index.ToString ()) == 1) {
+		AutoPrice.text = PlayerPrefs.GetInt ("Cost" + Container.transform.GetChild (index).name).ToString ();
+		if (PlayerPrefs.GetInt (Container.transform.GetChild (index).name + index.ToString ()) == 1) {
 			_Next.interactable = true;
 		}
 
