@@ -80,12 +80,10 @@ public class GameManager : MonoBehaviour {
 	}
 	IEnumerator Load_Menu()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("Menu");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("Menu");
 	}
 	IEnumerator Load_Restart()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("Episode1");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("Episode1");
 	}
 }

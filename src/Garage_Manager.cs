@@ -86,8 +86,7 @@ public class Garage_Manager : MonoBehaviour {
 	
 	IEnumerator Load_Back_Menu()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("Menu");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("Menu");
 	}
 	public void Back()
 	{
@@ -98,8 +97,7 @@ public class Garage_Manager : MonoBehaviour {
 
 	IEnumerator Load_Next()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("EpisodeSelection");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("EpisodeSelection");
 	}
 	public void Next()
 	{

@@ -23,8 +23,7 @@ using UnityEngine.SceneManagement;
 	}
 	IEnumerator Load_Garage()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("Garage");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("Garage");
 	}
 	public void More_Games_Button()
 	{

@@ -53,8 +53,7 @@ public class MySelectionScript : MonoBehaviour {
 	}
 	IEnumerator Load_Next()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync ("EpisodeSelection");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync ("EpisodeSelection");
 	}
 	/// <summary>
 	/// Uses the garage's name-plus-index ownership key. It enables Next for owned vehicles but
